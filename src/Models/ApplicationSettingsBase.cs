@@ -1,6 +1,5 @@
 using System;
 using Windows.Storage;
-using Windows.Data.Json;
 
 namespace Vine.BackgroundCacheCleanup.Models
 {
