@@ -17,15 +17,11 @@ namespace Vine.BackgroundCacheCleanup
       BackgroundTaskDeferral deferral = taskInstance.GetDeferral();
       try
       {
-        CacheCleanupTask.AgentTaskRunner runner = new CacheCleanupTask.AgentTaskRunner();
+        AgentTaskRunner runner = new AgentTaskRunner();
         runner.agentTask = this.RunAsync(taskInstance);
         // Whichever finishes first wins: the cleanup or a 25-second timer. On timeout the cleanup
         // is not cancelled, only no longer awaited.
-        await Task.WhenAny(new Task[2]
-        {
-          Task.Run(new Func<Task>(runner.RunAgent)),
-          Task.Delay(25000)
-        });
+        await Task.WhenAny(Task.Run(runner.RunAgent), Task.Delay(25000));
       }
       finally
       {
