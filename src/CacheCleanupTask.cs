@@ -54,7 +54,7 @@ namespace Vine.BackgroundCacheCleanup
         }
         // Recorded even when the folder is missing or clearing failed, so failures also wait out
         // the next interval.
-        ApplicationSettings.Current.LastTimeCacheCleared = new DateTime?(DateTime.UtcNow);
+        ApplicationSettings.Current.LastTimeCacheCleared = DateTime.UtcNow;
       }
     }
 

@@ -9,7 +9,7 @@ namespace Vine.BackgroundCacheCleanup.Models
         {
             // Ticks are read back as UTC regardless of the stored value's original kind.
             long? dateLong = GetValue<long?>(key, null);
-            return (dateLong.HasValue) ? new DateTime(dateLong.Value, DateTimeKind.Utc) : (DateTime?)null;
+            return (dateLong.HasValue) ? new DateTime(dateLong.Value, DateTimeKind.Utc) : null;
         }
         protected void SetDateTime(string key, DateTime? value)
         {
